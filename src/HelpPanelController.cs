@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Utils;
+
+
+public class HelpPanelController : DlgController {
+
+    public HelpPanelController() {
+    }
+
+    public void BackPressed() {
+        AudioManager.Instance.PlaySound(AudioManager.SFX_BUTTON_TAP);
+        SlideOut();
+    }
+}

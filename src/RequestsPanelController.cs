@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using Facebook.Unity;
+
+public class RequestsPanelController : DlgController
+{
+    public Transform Prefab;
+    public RectTransform Content;
+    public Button GiftButton;
+    public TextMeshProUGUI GiftButtonText;
+
+    private GameController _GameController;
+
+    private GameController GameController {
+        get {
+            if (_GameController == null)
+                _GameController = Camera.main.GetComponent<GameController>();
+            return _GameController;
+        }
+    }
+
+    private List<RequestItemController> Items;
+    private bool Loaded = false;
+    private bool Loading = false;
+
+    // Use this for initialization
+    void Start () {
+    }
+
+    private void OnEnable() {
+        this.Load((success) => {
+            if (success) {
+                this.Refresh();
+                this.Loaded = true;
+            }
+        });
+        GameData data = Archon.Instance.GameData;
+        int lastGift = data.LastGift;
+
+        TimeSpan baseTime = System.DateTime.Now - new System.DateTime(2017, 1, 1, 0, 0, 0, 0);
+        int result = 0;
+        if (lastGift == 0) {
+            result = 4;
+        } else {
+            result = (int)baseTime.TotalHours - lastGift;
+        }
+        if (result >= 4) {
+            GiftButton.interactable = true;
+            GiftButtonText.text = "Send Boost";
+        } else {
+            GiftButton.interactable = false;
+            GiftButtonText.text = "Send Soon";
+        }
+    }
+
+    public void Load(Action<bool> done_callback) {
+        FacebookManager fbManager = Archon.Instance.FacebookManager;
+        GameData data = Archon.Instance.GameData;
+        fbManager.GetAppRequests((success) => {
+            if (success) {
+                GameController.UpdateGiftsAvailable();
+            }
+            if (done_callback != null) done_callback(success);
+        });
+    }
+
+    public void Refresh() {
+        this.RemoveOldItems();
+        FacebookManager fbManager = Archon.Instance.FacebookManager;
+        this.Items = new List<RequestItemController>();
+        int count = fbManager.AppRequests.Count;
+        float width = 120;
+        float pos = -width / 2;
+        Content.sizeDelta += new Vector2(0, count * width - Content.rect.height);
+        for (int i = 0; i < count; i++)
+        {
+            Transform button = Instantiate(Prefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0)) as Transform;
+            button.transform.SetParent(Content);
+            button.transform.localScale = new Vector3(1, 1, 1);
+            button.transform.localPosition = new Vector3(183, pos, 0);
+            RequestItemController itemController = button.GetComponent<RequestItemController>();
+            Items.Add(itemController);
+            pos -= width;
+        }
+        this.RefreshValues();
+    }
+
+    public void RefreshValues() {
+        if (!gameObject.activeSelf || Items == null) {
+            return;
+        }
+        FacebookManager fbManager = Archon.Instance.FacebookManager;
+        for (int i = 0, max = fbManager.AppRequests.Count; i < max; ++i)
+        {
+            RequestItemController item = Items[i];
+            item.Set(fbManager.AppRequests[i]);
+        }
+    }
+
+    public void RemoveOldItems() {
+        if (Items == null) {
+            return;
+        }
+        foreach (RequestItemController controller in Items) {
+            Destroy(controller.gameObject);
+        }
+        Items = null;
+    }
+
+    public void BackPressed() {
+        GameController.UpdateGiftsAvailable();
+        AudioManager.Instance.PlaySound(AudioManager.SFX_BUTTON_TAP);
+        this.SlideOut();
+    }
+
+    public void SendBoostPressed () {
+        AudioManager.Instance.PlaySound(AudioManager.SFX_BUTTON_TAP);
+        FacebookManager fbManager = Archon.Instance.FacebookManager;
+        fbManager.SendAppRequest2(null, "Free Game!", "Free Game! Play now and win big!", "freegame1", (success) => {
+            if (success) {
+                GiftButton.interactable = false;
+                GiftButtonText.text = "Send Soon";
+                Archon.Instance.GameData.LastGift = (int)(System.DateTime.Now - new System.DateTime(2017, 1, 1, 0, 0, 0, 0)).TotalHours;
+                Archon.Instance.SaveGame();
+            }
+        });
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum eDaily : int
+{
+	HiLoBaby = 0,
+	PiggyPunch,
+	FreeRacket,
+	VaultRaid,
+	Max
+}
