@@ -10,7 +10,7 @@ using System.Collections;
 public class DataServer
 {
     static String _Port = "8001";
-    static String _Url = "http://gamedata.example/node2/";
+    static String _Url => Environment.GetEnvironmentVariable("IG_DATA_SERVER") ?? "http://gamedata.example/node2/";
     static String _Url2 = "https://gamedata.example/node2/";
     // placeholder key, must match the key used by the server
     static int[] Shuffles = new int[] { 1, 2, 3, 4, 5, 6, 7, 8 };

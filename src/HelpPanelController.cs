@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
+using static Utils;
 
 
 public class HelpPanelController : DlgController {

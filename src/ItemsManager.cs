@@ -164,7 +164,7 @@ public class ItemsManager
 		return min;
 	}
 
-	public static int GetItemsCountAcrossCities( int id )
+	public static int GetItemsCountAcrossCities( int id = -1 )
 	{
 		int count = 0;
 		var gameData = Archon.Instance.GameData;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
+using static Utils;
 
 
 public class LeaderboardPanelController : DlgController {

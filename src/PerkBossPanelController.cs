@@ -61,7 +61,7 @@ public class PerkBossPanelController : DlgController {
             Status.text = "Locked";
             BuyButton.SetActive(false);
             UnlockRequirements.text = string.Empty;
-            if (PerkID != eBossPerk.STAMINA) {
+            if (PerkID != eBossPerk.PocketCop) {
                 UnlockRequirements.text = "- Own " + BossManager.GetBossPerk(PerkID - 1).Name + " boss perk.\n";
             }
             UnlockRequirements.text += "- Get " + RanksManager.GetRank(RanksManager.GetBossPerkUnlockRank((int)PerkID)).Name + " rank.";

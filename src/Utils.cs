@@ -411,7 +411,7 @@ public static class Utils
         }
     }
 
-    public static int CompressScore(double num)
+    public static int CompressScore(this double num)
     {
         string s = string.Format("{0:E}", num);
         string firstPart = s.Substring(0, s.Length - 5).Remove(1, 1);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public enum ePowerup
+public enum ePowerupID
 {
 	DameTime,
 	QuickCops,

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BombController : MonoBehaviour
+{
+	public static float BombSize = 64;
+}
