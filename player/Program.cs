@@ -25,6 +25,11 @@ paths: names from the root separated by '/', with #N for the Nth of same-named s
 	{
 		Host.RegisterScene("Game", GameScene.Build);
 		Host.RegisterScene("Minigames", MinigamesScene.Build);
+		Host.RegisterScene("Matchy", MinigameScenes.BuildMatchy);
+		Host.RegisterScene("Shooty", MinigameScenes.BuildShooty);
+		Host.RegisterScene("Stacky", MinigameScenes.BuildStacky);
+		Host.RegisterScene("Crossy", MinigameScenes.BuildCrossy);
+		Host.RegisterScene("Bomby", MinigameScenes.BuildBomby);
 	}
 
 	public static void Main(string[] args)

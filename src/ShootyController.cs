@@ -469,6 +469,8 @@ public class ShootyController : MonoBehaviour
 
 	public void GameOver(bool won)
 	{
+		if (_GameOver)
+			return;
 		_GameOver = true;
 		ShowGameOver(true, won);
 		
