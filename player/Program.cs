@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,7 +20,8 @@ public static class Program
   mouse <down|up|click> [x y] the mouse button, optionally at a screen position
   load <scene>                load a scene (Game, Minigames, Matchy, Shooty, Stacky, Crossy, Bomby)
   quit
-paths: names from the root separated by '/', with #N for the Nth of same-named siblings (e.g. Canvas/Rackets/Content/Item(Clone)#3)";
+paths: names from the root separated by '/', with #N for the Nth of same-named siblings (e.g. Canvas/Rackets/Content/Item(Clone)#3);
+  quote a path that has spaces (e.g. ""Main Camera"")";
 
 	public static void RegisterScenes()
 	{
@@ -53,10 +55,11 @@ paths: names from the root separated by '/', with #N for the Nth of same-named s
 
 	public static bool Execute(string line)
 	{
-		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		string[] words = Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
 		if (words.Length == 0 || words[0].StartsWith("#"))
 			return true;
 		Console.WriteLine("> " + line.Trim());
+		string scene = Host.ActiveScene;
 		try
 		{
 			switch (words[0])
@@ -103,7 +106,6 @@ paths: names from the root separated by '/', with #N for the Nth of same-named s
 				break;
 			case "load":
 				Host.LoadScene(words[1]);
-				Host.Frame();
 				break;
 			default:
 				Console.WriteLine(Help);
@@ -114,6 +116,8 @@ paths: names from the root separated by '/', with #N for the Nth of same-named s
 		{
 			Console.WriteLine("error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
 		}
+		if (Host.ActiveScene != scene)
+			Host.Frame();
 		return true;
 	}
 

@@ -59,6 +59,7 @@ public class CardController : MonoBehaviour
 
 	public void Tapped()
 	{
-		_MatchyController.CardTouched(this);
+		if (_IsBackFacing)
+			_MatchyController.CardTouched(this);
 	}
 }

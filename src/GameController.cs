@@ -221,7 +221,7 @@ public class GameController : MonoBehaviour
 	private void RefreshCashUI()
 	{
 		GameData gameData = Archon.Instance.GameData;
-		GameUI.CashText.text = Utils.NumberToStringOnePoint(CityManager.GetCash(), true);
+		GameUI.CashText.text = Utils.NumberToStringOnePoint(CityManager.GetCash());
 		GameUI.CPSText.text = Utils.NumberToStringOnePoint(ItemsManager.CalculateCPS(gameData.CurrentCity) * PowerupsManager.CalculateCashMultiplier()) + " / sec";
 		GameUI.DiamondsText.text = gameData.Coins.ToString();
 	}

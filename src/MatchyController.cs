@@ -197,6 +197,7 @@ public class MatchyController : MonoBehaviour
                 if (_Matches == 8)
                 {
                     GameOver(true);
+                    _GameTime = 0f;
                 }
             }
         }

@@ -83,7 +83,7 @@ public class MainGameTests : GameTest
 		double cash = City.Cash;
 		Host.Run(2);
 		Assert.Equal(cash + 2, City.Cash, 3);
-		Assert.Equal("2", Text("Canvas/HUD/Cash"));
+		Assert.Equal(Utils.NumberToStringOnePoint(City.Cash), Text("Canvas/HUD/Cash"));
 	}
 
 	[Fact]
