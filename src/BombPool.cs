@@ -12,7 +12,7 @@ public class BombPool
         _ShootyController = controller;
     }
 
-    public RectTransform GetNextFree(Vector3 pos, Transform prefab)
+    public virtual RectTransform GetNextFree(Vector3 pos, Transform prefab)
     {
         foreach (RectTransform obj in _Objects)
         {

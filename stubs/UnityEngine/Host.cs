@@ -79,10 +79,10 @@ namespace UnityEngine
                 Frame();
         }
 
-        public static void KeyDown(KeyCode key) { Input._held.Add(key); Input._edges.Add(("down", key)); }
-        public static void KeyUp(KeyCode key) { Input._held.Remove(key); Input._edges.Add(("up", key)); }
-        public static void MouseDown(int button) { Input._held.Add(button); Input._edges.Add(("down", button)); }
-        public static void MouseUp(int button) { Input._held.Remove(button); Input._edges.Add(("up", button)); }
+        public static void KeyDown(KeyCode key) { Input._edges.Add(("down", key)); }
+        public static void KeyUp(KeyCode key) { Input._edges.Add(("up", key)); }
+        public static void MouseDown(int button) { Input._edges.Add(("down", button)); }
+        public static void MouseUp(int button) { Input._edges.Add(("up", button)); }
         public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
 
         public static void Reset()
@@ -96,7 +96,6 @@ namespace UnityEngine
             _pendingScene = null;
             ActiveScene = null;
             _frames = 0;
-            Input._held.Clear();
             Input._edges.Clear();
             Input.mousePosition = Vector3.zero;
         }
@@ -395,7 +394,6 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static readonly HashSet<object> _held = new HashSet<object>();
         internal static readonly HashSet<(string, object)> _edges = new HashSet<(string, object)>();
 
         public static Vector3 mousePosition { get; internal set; }
