@@ -36,6 +36,7 @@ public class BossPanelController : DlgController {
         }
 
         ManagerName.text = "No manager";
+        Archon.Instance.FacebookManager.LoadLeaderboard((bool success) => { }, false);
         foreach (FacebookManager.LeaderboardEntry entry in FacebookManager.Leaderboard) {
             if (entry.ID == cityData.ManagerID) {
                 ManagerName.text = entry.Name;

@@ -45,7 +45,7 @@ public class MinigamesManager
 	{
 		var gameData = Archon.Instance.GameData;
 
-		if ( !RanksManager.IsMinigameUnlocked( gameData.Rank, (int)minigame ) || gameData.Coins < MISSION_COST )
+		if ( !RanksManager.IsMinigameUnlocked( gameData.Rank, (int)minigame ) || gameData.Coins < MISSION_COST || !Application.CanStreamedLevelBeLoaded( minigame.ToString() ) )
 			return;
 
 		gameData.Coins -= MISSION_COST;

@@ -38,6 +38,10 @@ public class BossTests : GameTest
 		Assert.Equal("300", City.ManagerID);
 		Assert.False(Program.Find("Canvas/ManagerPanel").activeSelf);
 		Assert.Equal("Fredo", Text("Canvas/BossPanel/ManagerName"));
+
+		Restart();
+		BossPanel.SlideIn();
+		Assert.Equal("Fredo", Text("Canvas/BossPanel/ManagerName"));
 	}
 
 	[Fact]

@@ -22,11 +22,7 @@ public class GameStateTests : GameTest
 		Find<SettingsPanelController>("Canvas/SettingsPanel").BackButtonPressed();
 		double cash = City.Cash;
 
-		Host.Reset();
-		NewSession();
-		Program.RegisterScenes();
-		Host.LoadScene("Game");
-		Host.Frame();
+		Restart();
 
 		Assert.InRange(City.Cash, cash, cash + 0.1);
 		Assert.Equal(7, Data.Coins);

@@ -36,6 +36,17 @@ public abstract class GameTest : IDisposable
 	{
 		typeof(Archon).GetField("_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		TutorialManager.InMission = false;
+		FacebookManager.Leaderboard.Clear();
+	}
+
+	// Quits and starts the program again on the same save.
+	protected static void Restart()
+	{
+		Host.Reset();
+		NewSession();
+		Program.RegisterScenes();
+		Host.LoadScene("Game");
+		Host.Frame();
 	}
 
 	public void Dispose()

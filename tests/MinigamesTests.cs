@@ -134,6 +134,7 @@ public class MinigamesTests : GameTest
 		Find<MinigameController>(Row(eMinigame.Matchy)).PlayPressed();
 		Data.Coins = 10;
 		MinigamesManager.StartMinigameMission(eMinigame.Crossy);
+		Find<MinigameController>(Row(eMinigame.Catchy)).PlayPressed();
 		Host.Frame();
 		Assert.Equal("Minigames", Host.ActiveScene);
 		Assert.Equal(10, Data.Coins);

@@ -43,6 +43,8 @@ namespace UnityEngine
             }
         }
 
+        public static bool CanStreamedLevelBeLoaded(string levelName) { return Host._scenes.ContainsKey(levelName); }
+
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
     }
 

@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static readonly List<Object> _pendingDestroy = new List<Object>();
         internal static int _frames;
         internal static string _pendingScene;
-        static readonly Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
+        internal static readonly Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
         static readonly List<Routine> _routines = new List<Routine>();
         static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
         static HashSet<(BoxCollider2D, BoxCollider2D)> _touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
