@@ -21,14 +21,10 @@ public abstract class GameTest : IDisposable
 			Environment.SetEnvironmentVariable("IG_DATA_SERVER", DataServerUrl = DataServerStandIn.Start());
 		Environment.SetEnvironmentVariable("IG_SAVE_DIR", SaveDir);
 		Environment.SetEnvironmentVariable("IG_FACEBOOK_GRAPH", Path.Combine(AppContext.BaseDirectory, "data", "graph.json"));
-		Host.Reset();
 		Host.Log = line => Log.Add(line);
 		FB.Graph = null;
 		UnityEngine.Random.InitState(1);
-		NewSession();
-		Program.RegisterScenes();
-		Host.LoadScene("Game");
-		Host.Frame();
+		Restart();
 	}
 
 	// What a new start of the program has: no Archon yet, nothing left of the last run's statics.
