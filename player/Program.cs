@@ -39,7 +39,7 @@ paths: names from the root separated by '/', with #N for the Nth of same-named s
 		if (Environment.GetEnvironmentVariable("IG_FACEBOOK_GRAPH") == null)
 			Environment.SetEnvironmentVariable("IG_FACEBOOK_GRAPH", Path.Combine(AppContext.BaseDirectory, "facebook-graph.json"));
 		if (Environment.GetEnvironmentVariable("IG_DATA_SERVER") == null)
-			Environment.SetEnvironmentVariable("IG_DATA_SERVER", DataServerStandIn.Start());
+			DataServerStandIn.Start();
 		Host.Log = line => Console.WriteLine("log: " + line);
 
 		RegisterScenes();

@@ -9,13 +9,18 @@ using System.Collections;
 
 public class DataServer
 {
-    static String _Port = "8001";
+    static String _Port => Environment.GetEnvironmentVariable("IG_DATA_SERVER_PORT") ?? "8001";
     static String _Url => Environment.GetEnvironmentVariable("IG_DATA_SERVER") ?? "http://gamedata.example/node2/";
     static String _Url2 = "https://gamedata.example/node2/";
     // placeholder key, must match the key used by the server
     static int[] Shuffles = new int[] { 1, 2, 3, 4, 5, 6, 7, 8 };
     //--------------------------------------------------------------------
     #region Data Server Connections
+    // the server's port goes after its host, before the path
+    static String WithPort(String url)
+    {
+        return new UriBuilder(url) { Port = int.Parse(_Port) }.Uri.ToString();
+    }
     //---------------------------------------------------------------------------
     public static void SetGameData(MonoBehaviour controller, string user, byte[] data, bool use_second, Action<bool> OnSubmitted)
     {
@@ -42,9 +47,9 @@ public class DataServer
 
         UnityWebRequest www;
         if (use_second == false)
-            www = UnityWebRequest.Post(_Url + ":" + _Port, base64);
+            www = UnityWebRequest.Post(WithPort(_Url), base64);
         else
-            www = UnityWebRequest.Post(_Url2 + ":" + _Port, base64);
+            www = UnityWebRequest.Post(WithPort(_Url2), base64);
 
         yield return www.Send();
         Debug.Log("www.responseCode = " + www.responseCode);
@@ -147,9 +152,9 @@ public class DataServer
 
         UnityWebRequest www;
         if (use_second == false)
-            www = UnityWebRequest.Post(_Url + ":" + _Port, base64);
+            www = UnityWebRequest.Post(WithPort(_Url), base64);
         else
-            www = UnityWebRequest.Post(_Url2 + ":" + _Port, base64);
+            www = UnityWebRequest.Post(WithPort(_Url2), base64);
 
         yield return www.Send();
 

@@ -73,8 +73,10 @@ public class FacebookManager
 
     public void DeleteAppRequest(string id, Action<bool> callback)
     {
-        AppRequests.RemoveAll(request => request.ID == id);
-        callback(FB.DeleteAppRequest(id));
+        bool success = FB.DeleteAppRequest(id);
+        if (success)
+            AppRequests.RemoveAll(request => request.ID == id);
+        callback(success);
     }
 
     public void SendAppRequest2(string[] to, string title, string message, string data, Action<bool> callback)

@@ -97,7 +97,7 @@ public class MatchyController : MonoBehaviour
         int i;
         for (i = 0; i < 16; i++)
         {
-            int r = UnityEngine.Random.Range(0, 15);
+            int r = UnityEngine.Random.Range(0, 16);
 
             int tmp = card_types[i];
             card_types[i] = card_types[r];

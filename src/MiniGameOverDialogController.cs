@@ -85,7 +85,7 @@ public class MiniGameOverDialogController : MonoBehaviour {
         {
             if(Archon.Instance.CurrentMinigame != eMinigame.Invalid)
             {
-                if (level.Coins > 1)
+                if (level.Coins >= 1)
                 {
                     Rewards.text = "Try again for 1 diamond?";
                     Retry = true;

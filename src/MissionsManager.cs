@@ -250,7 +250,7 @@ public class MissionsManager
         int totalMissions = 0;
         for (int i = 0; i < data.CityData.Count; i++)
         {
-            totalMissions += data.CityData[i].CurrentMission + 1;
+            totalMissions += Mathf.Max(data.CityData[i].CurrentMission, 0);
         }
         return totalMissions;
     }

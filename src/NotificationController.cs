@@ -29,7 +29,7 @@ public class NotificationController : MonoBehaviour {
     }
 
     // Use this for initialization
-    private void Start()
+    private void Awake()
     {
         _PanelPos = Bottom;
         _PanelVelocity = 0;
@@ -85,7 +85,7 @@ public class NotificationController : MonoBehaviour {
     }
 
     public void CloseIfOpen() {
-        if (_PanelPos >= Bottom) {
+        if (_PanelPos > Bottom) {
             this.SlideOut();
         }
     }

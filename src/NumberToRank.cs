@@ -6,7 +6,7 @@ public class NumberToRank
     {
         string result = rank.ToString();
         int ones = rank % 10;
-        if (rank >= 4 && rank <= 20)
+        if (rank % 100 >= 4 && rank % 100 <= 20)
         {
             result += "th";
         }

@@ -38,7 +38,7 @@ public class ParticleObject : MonoBehaviour
         float width = _Width / 400f;
         float increment = 90f / Count;
         float a = _Angle + (id * increment);
-        float s = Mathf.Sin(a) * width;
+        float s = Mathf.Sin(a * Mathf.Deg2Rad) * width;
         particle.Scale = new Vector3(s, s, 1f);
     }
 

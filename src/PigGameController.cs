@@ -57,6 +57,7 @@ public class PigGameController : DlgController
             BackButton.interactable = true;
             GameOver = true;
             Message.text = "Many piggies were punched! You won " + Utils.NumberToStringOnePoint(Total) + " cash.";
+            return;
         }
 
         NextDelay -= 0.025f;

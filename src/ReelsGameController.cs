@@ -26,7 +26,7 @@ public class ReelsGameController : DlgController
     private double Winnings = 0.0;
 
     private float ReelHeight = 75.0f;
-    private int[] Prizes = new int[5 * 12];
+    private int[] Prizes = new int[5 * 13];
     private bool[] Spinning = new bool[5];
 
     private int[] WinChances = new int[] { 20, 20, 15, 12, 10, 8, 8, 7, 6, 5, 4, 3, 2 };

@@ -55,7 +55,7 @@ public class RequestItemController : MonoBehaviour
 				this.GameController.RequestsPanel.Refresh();
 			}
 
-			if( Entry.Data == "freegame1" )
+			if( success && Entry.Data == "freegame1" )
 			{
 				this.GameController.ShowVaultRaid();
 				this.GameController.ShowNotification("Free Game!", name + " sent you a free game!");

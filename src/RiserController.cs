@@ -16,13 +16,13 @@ public class RiserController : MonoBehaviour
         if (Vertical)
         {
             transform.localPosition -= new Vector3(0, Time.fixedDeltaTime * Speed, 0);
-            if (Speed > 0)
+            if (Speed < 0)
             {
-                if (transform.localPosition.y > Max) transform.localPosition -= new Vector3(Min, 0, 0);
+                if (transform.localPosition.y > Max) transform.localPosition -= new Vector3(0, Min, 0);
             }
             else
             {
-                if (transform.localPosition.y < Min) transform.localPosition += new Vector3(Max, 0, 0);
+                if (transform.localPosition.y < Min) transform.localPosition += new Vector3(0, Max, 0);
             }
         }
         else

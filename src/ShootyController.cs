@@ -418,7 +418,7 @@ public class ShootyController : MonoBehaviour
 				if (alien.gameObject.activeSelf)
 				{
 					index--;
-					if (index <= 0)
+					if (index < 0)
 					{
 						RectTransform t = _BombPool.GetNextFree(new Vector3(0, 0, 0), BombPrefab);
         
@@ -452,7 +452,7 @@ public class ShootyController : MonoBehaviour
 		
 		_ShadeAngle += _ColourSpeed * Time.fixedDeltaTime;
 		if (_ShadeAngle >= 360)
-			_ShadeAngle = 360;
+			_ShadeAngle -= 360;
 	}
 
 	public void Cleanup()

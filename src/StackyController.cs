@@ -237,7 +237,7 @@ public float Speed
 		
 		_ShadeAngle += _ColourSpeed * Time.fixedDeltaTime;
 		if (_ShadeAngle >= 360)
-			_ShadeAngle = 360;
+			_ShadeAngle -= 360;
 	}
 
 	public void Cleanup()

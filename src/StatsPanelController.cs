@@ -91,7 +91,7 @@ public class StatsPanelController : DlgController
 			str.Append("Loot Chains: " + city_data.LootChain + "\n");
 			str.Append("Hot Loot Chains: " + city_data.HotLootChain + "\n");
 			str.Append("Close Calls: " + city_data.CloseCallsCollected + "\n");
-			str.Append("Total Missions Completed: " + (game_data.CityData[n].CurrentMission + 1) + "\n");
+			str.Append("Total Missions Completed: " + Mathf.Max(game_data.CityData[n].CurrentMission, 0) + "\n");
 		}
 	
 		str.Append("<b><size=40><color=black>SPECIAL MISSIONS</color></size></b>\n");
@@ -112,6 +112,7 @@ public class StatsPanelController : DlgController
 	public void ShareScreenshot ()
 	{
 		AudioManager.Instance.PlaySound(AudioManager.SFX_BUTTON_TAP);
+		OnEnable();
 		ConfirmDialog.SetActive(true);
 		CancelButton.SetActive(true);
 		ConfirmButton.SetActive(true);

@@ -60,7 +60,7 @@ public class UpgradesManager
 		GameData data = Archon.Instance.GameData;
 		for(int a = 0; a < data.CityData.Count; ++a)
 		{
-			for(int i = 0; i < CityManager.GetCityCount(); ++i)
+			for(int i = 0; i < (int)eItem.Max; ++i)
 			{
 				value += (int)data.CityData[a].Upgrades[i];
 			}

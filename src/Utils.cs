@@ -99,7 +99,7 @@ public static class Utils
         {
             if(round)
             {
-                return prepend + Math.Round(number).ToString("#,#");
+                return prepend + Math.Round(number).ToString("#,0");
             }
             else
             {
@@ -415,7 +415,7 @@ public static class Utils
     {
         string s = string.Format("{0:E}", num);
         string firstPart = s.Substring(0, s.Length - 5).Remove(1, 1);
-        string lastPart = s.Substring(s.Length - 3, 3);
+        string lastPart = s.Substring(s.Length - 4, 4);
         int val = int.Parse(firstPart) >> 2;
         int val2 = int.Parse(lastPart) << 22;
         int val3 = val | val2;
@@ -426,7 +426,7 @@ public static class Utils
     {
         double firstPart = (double)((num & 4194303) << 2) / 1000000;
         int lastPart = num >> 22;
-        double val = double.Parse(firstPart + "e+" + lastPart);
+        double val = double.Parse(firstPart + "e" + lastPart);
         return val;
     }
 

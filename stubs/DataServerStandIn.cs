@@ -14,7 +14,7 @@ public static class DataServerStandIn
     static readonly int[] Shuffles = new int[] { 1, 2, 3, 4, 5, 6, 7, 8 };
     static HttpListener _Listener;
 
-    // Starts the server on a free port; returns the URL for IG_DATA_SERVER.
+    // Starts the server on a free port and points IG_DATA_SERVER and IG_DATA_SERVER_PORT at it; returns its address.
     public static string Start()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -26,6 +26,8 @@ public static class DataServerStandIn
         listener.Start();
         _Listener = listener;
         new Thread(() => Serve(listener)) { IsBackground = true }.Start();
+        Environment.SetEnvironmentVariable("IG_DATA_SERVER", "http://127.0.0.1/node2/");
+        Environment.SetEnvironmentVariable("IG_DATA_SERVER_PORT", port.ToString());
         return "http://127.0.0.1:" + port + "/node2/";
     }
 

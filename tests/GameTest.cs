@@ -11,14 +11,14 @@ using Xunit;
 // Starts the game as the player does, with its own save folder and Facebook graph, and gives the tests its objects.
 public abstract class GameTest : IDisposable
 {
-	static string DataServerUrl;
+	protected static string DataServerUrl;
 	protected readonly string SaveDir = Path.Combine(Path.GetTempPath(), "ig-test-" + Guid.NewGuid().ToString("N"));
 	protected readonly List<string> Log = new List<string>();
 
 	protected GameTest()
 	{
 		if (DataServerUrl == null)
-			Environment.SetEnvironmentVariable("IG_DATA_SERVER", DataServerUrl = DataServerStandIn.Start());
+			DataServerUrl = DataServerStandIn.Start();
 		Environment.SetEnvironmentVariable("IG_SAVE_DIR", SaveDir);
 		Environment.SetEnvironmentVariable("IG_FACEBOOK_GRAPH", Path.Combine(AppContext.BaseDirectory, "data", "graph.json"));
 		Host.Log = line => Log.Add(line);

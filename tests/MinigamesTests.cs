@@ -197,14 +197,14 @@ public class MinigamesTests : GameTest
 	public void LostMissionOffersARetryForADiamondOrNoneWithoutDiamonds()
 	{
 		Data.Rank = (int)eRankType.Lieutenant;
-		Data.Coins = 7;
+		Data.Coins = 6;
 		Play(eMinigame.Bomby, true);
 		LandBomb();
 		Assert.Equal("You failed!", Over("Title"));
 		Assert.Equal("Try again for 1 diamond?", Over("Rewards"));
 		Assert.Equal("Retry", Over("ContinueButton/RetryText"));
 		GameOver.RestartPressed();
-		Assert.Equal(1, Data.Coins);
+		Assert.Equal(0, Data.Coins);
 		Assert.Equal("GameOverOutAnim", Find<Animator>("Canvas/MiniGameOverDialog").State);
 
 		Data.Coins = 5;
@@ -428,11 +428,15 @@ public class MinigamesTests : GameTest
 	{
 		MenuPanelController menu = Find<MenuPanelController>("Canvas/MenuPanel");
 		menu.StatsButtonPressed();
-		Assert.Contains("Achievements earnt: 2 / 85\n", Text("Canvas/StatsPanel/Stats"));
+		Assert.Contains("Achievements earnt: 1 / 85\n", Text("Canvas/StatsPanel/Stats"));
+		Assert.Contains("Total Missions Completed: 0\n", Text("Canvas/StatsPanel/Stats"));
 		Data.TotalHits = 9;
 		menu.StatsButtonPressed();
-		Assert.Contains("Achievements earnt: 3 / 85\n", Text("Canvas/StatsPanel/Stats"));
+		Assert.Contains("Achievements earnt: 2 / 85\n", Text("Canvas/StatsPanel/Stats"));
 		Data.TotalHits = 10;
+		menu.StatsButtonPressed();
+		Assert.Contains("Achievements earnt: 3 / 85\n", Text("Canvas/StatsPanel/Stats"));
+		City.Upgrades[(int)eItem.Hustler] = 1;
 		menu.StatsButtonPressed();
 		Assert.Contains("Achievements earnt: 4 / 85\n", Text("Canvas/StatsPanel/Stats"));
 	}

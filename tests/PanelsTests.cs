@@ -15,6 +15,9 @@ public class PanelsTests : GameTest
 	[Fact]
 	public void NotificationSlidesInAndOutAndEachLandsInTheMessagesNewestFirst()
 	{
+		Game.ShowNotification("Note 0", "Message 0");
+		Host.Run(0.12f);
+		Assert.Equal(80, Find<RectTransform>("Canvas/Notification").anchoredPosition.y);
 		for (int i = 1; i <= 12; i++)
 			Game.ShowNotification("Note " + i, "Message " + i);
 		Assert.True(Active("Canvas/Notification"));
@@ -154,6 +157,8 @@ public class PanelsTests : GameTest
 		ReelsGameController reels = Find<ReelsGameController>("Canvas/ReelsPanel");
 		reels.SlideIn();
 		reels.StartGame();
+		reels.StopReel(0, 12);
+		Assert.Same(Camera.main.GetComponent<GameResources>().MaleFaceTextures[12], reels.ReelImages[1].sprite);
 		reels.Spin();
 		Assert.Equal("Not enough diamonds", Text("Canvas/Notification/Title"));
 		Assert.True(Active("Canvas/ShopPanel"));

@@ -38,6 +38,12 @@ public class ServicesTests : GameTest
 		Menu.GiftsButtonPressed();
 		Host.Frame();
 		Assert.Equal("Sonny", Text("Canvas/RequestsPanel/Content/RequestItem(Clone)/Name"));
+		FBRequest request = FB.Graph.requests[0];
+		FB.Graph.requests.Clear();
+		Find<RequestItemController>("Canvas/RequestsPanel/Content/RequestItem(Clone)").AcceptPressed();
+		Assert.False(Program.Find("Canvas/VaultRaidPanel").activeSelf);
+		Assert.Equal("1", Text("Canvas/HUD/Gifts"));
+		FB.Graph.requests.Add(request);
 
 		Find<RequestItemController>("Canvas/RequestsPanel/Content/RequestItem(Clone)").AcceptPressed();
 		Host.Frame();
@@ -164,7 +170,7 @@ public class ServicesTests : GameTest
 				bytes[i] ^= (byte)(i % 8 + 1);
 			string body = Uri.EscapeDataString(Convert.ToBase64String(bytes));
 			using (var client = new HttpClient())
-				Assert.True(client.Send(new HttpRequestMessage(HttpMethod.Post, Environment.GetEnvironmentVariable("IG_DATA_SERVER") + ":8001") { Content = new StringContent(body) }).IsSuccessStatusCode);
+				Assert.True(client.Send(new HttpRequestMessage(HttpMethod.Post, DataServerUrl) { Content = new StringContent(body) }).IsSuccessStatusCode);
 		}
 		Data.Coins = 7;
 

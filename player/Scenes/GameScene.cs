@@ -38,7 +38,7 @@ public static class GameScene
 
 		// Art
 		resources.FemaleFaceTextures = Ui.Blanks("FemaleFace", 8);
-		resources.MaleFaceTextures = Ui.Blanks("MaleFace", 12);
+		resources.MaleFaceTextures = Ui.Blanks("MaleFace", 13);
 		resources.BossPerkTextures = Ui.Blanks("BossPerk", 16);
 		resources.ShopItemSprites = Ui.Blanks("ShopItem", 6);
 		resources.ItemIconPrefabs = Ui.Many((int)eItem.Max, i => Ui.Image("ItemIcon" + i, prefabs).transform);
@@ -213,8 +213,8 @@ public static class GameScene
 		reels.BalanceText = Ui.Text("Balance", reels.transform);
 		reels.WinningsText = Ui.Text("Winnings", reels.transform);
 
-		// Notification: active from the start so that its Start runs before the first SlideIn
-		NotificationController notification = game.Notification = Ui.Add<NotificationController>("Notification", canvas);
+		// Notification: hidden until a message slides it in
+		NotificationController notification = game.Notification = Ui.Node("Notification", canvas, false).AddComponent<NotificationController>();
 		notification.Title = Ui.Text("Title", notification.transform);
 		notification.Message = Ui.Text("Message", notification.transform);
 		notification.Face = Ui.Image("Face", notification.transform);

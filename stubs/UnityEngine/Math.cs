@@ -54,9 +54,11 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)System.Math.PI;
+        public const float Deg2Rad = PI / 180f;
         public static float Sin(float f) { return (float)System.Math.Sin(f); }
         public static float Abs(float f) { return System.Math.Abs(f); }
         public static int Min(int a, int b) { return System.Math.Min(a, b); }
+        public static int Max(int a, int b) { return System.Math.Max(a, b); }
     }
 
     public static class Random
