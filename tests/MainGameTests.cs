@@ -138,12 +138,12 @@ public class MainGameTests : GameTest
 		Host.Frame();
 		Assert.Equal(10, panel.Powerups.Count);
 		Assert.Equal("Dame Time", panel.Powerups[0].Name.text);
-		Transform arrow = panel.Powerups[0].Arrow.transform;
-		panel.Powerups[0].Arrow.Min = -10;
-		panel.Powerups[0].Arrow.Max = 10;
+		RiserController arrow = panel.Powerups[0].Arrow;
+		arrow.Min = -10;
+		arrow.Max = 10;
 		Host.Run(3);
-		Assert.InRange(arrow.localPosition.y, -11, 10);
-		Assert.Equal(0, arrow.localPosition.x);
+		Assert.InRange(arrow.transform.localPosition.y, -11, 10);
+		Assert.Equal(0, arrow.transform.localPosition.x);
 
 		panel.Powerups[0].UsePressed();
 		Assert.Equal("Not enough diamonds", Text("Canvas/Notification/Title"));
