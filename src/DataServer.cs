@@ -178,13 +178,13 @@ public class DataServer
                 // create the header
                 sb = new StringBuilder("s");
                 sb.Append("ig");
-                sb.Append(fbm.GetUseriD());
+                sb.Append(fbm.GetUserID());
                 sb.Append("#FF");
                 byte[] encrypting_header = System.Text.Encoding.UTF8.GetBytes(sb.ToString());
 
                 sb = new StringBuilder("s");
                 sb.Append("ig");
-                sb.Append(fbm.GetUseriD());
+                sb.Append(fbm.GetUserID());
                 sb.Append("#");
                 sb.Append(GetChecksum(output, encrypting_header.Length));
                 encrypting_header = System.Text.Encoding.UTF8.GetBytes(sb.ToString());

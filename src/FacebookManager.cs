@@ -32,7 +32,7 @@ public class FacebookManager
     public List<AppRequest> AppRequests = new List<AppRequest>();
     private SpriteCache Pictures = new SpriteCache();
 
-    public string GetUseriD()
+    public string GetUserID()
     {
         return FB.Graph.me.id;
     }
@@ -79,7 +79,7 @@ public class FacebookManager
         callback(success);
     }
 
-    public void SendAppRequest2(string[] to, string title, string message, string data, Action<bool> callback)
+    public void SendAppRequest(string[] to, string title, string message, string data, Action<bool> callback)
     {
         callback(FB.AppRequest(to, title, message, data) > 0);
     }

@@ -285,7 +285,7 @@ public class GameController : MonoBehaviour
 
 	public void ShowInvite()
 	{
-		Archon.Instance.FacebookManager.SendAppRequest2(null, "Join me!", "Come and build your crime empire with me!", "invite", (success) => {
+		Archon.Instance.FacebookManager.SendAppRequest(null, "Join me!", "Come and build your crime empire with me!", "invite", (success) => {
 			if (success)
 				ShowNotification("Invite sent", "Your friends have been invited.");
 		});
@@ -304,7 +304,7 @@ public class GameController : MonoBehaviour
 	public void ShowBackup()
 	{
 		FacebookManager facebook = Archon.Instance.FacebookManager;
-		DataServer.SetGameData(this, facebook.GetUseriD(), Archon.Instance.GetGameDataBytes(), false, (success) => {
+		DataServer.SetGameData(this, facebook.GetUserID(), Archon.Instance.GetGameDataBytes(), false, (success) => {
 			if (success)
 				ShowNotification("Backup", "Your game has been backed up.");
 			else
@@ -315,7 +315,7 @@ public class GameController : MonoBehaviour
 	public void ShowRestore()
 	{
 		FacebookManager facebook = Archon.Instance.FacebookManager;
-		DataServer.GetGameData(this, facebook.GetUseriD(), false, (bytes, offset) => {
+		DataServer.GetGameData(this, facebook.GetUserID(), false, (bytes, offset) => {
 			if (bytes != null && Archon.Instance.SetGameDataBytes(bytes, offset))
 			{
 				Archon.Instance.SaveGame();

@@ -169,18 +169,18 @@ public class ItemsManager
 		int count = 0;
 		var gameData = Archon.Instance.GameData;
 
-		for ( int cityCount = 0; cityCount < gameData.CityData.Count; cityCount++ )
+		for ( int city_id = 0; city_id < gameData.CityData.Count; city_id++ )
 		{
 			if ( id < 0 )
 			{
-				for ( int itemCount = 0; itemCount < ItemsManager.Items.Length; itemCount++ )
+				for ( int item_id = 0; item_id < ItemsManager.Items.Length; item_id++ )
 				{
-					count += gameData.CityData[cityCount].ItemCounts[itemCount];
+					count += gameData.CityData[city_id].ItemCounts[item_id];
 				}
 			}
 			else
 			{
-				count += gameData.CityData[cityCount].ItemCounts[id];
+				count += gameData.CityData[city_id].ItemCounts[id];
 			}
 		}
 

@@ -41,7 +41,7 @@ public class LeaderboardItemController : MonoBehaviour
 	public void UpdateUI()
 	{
 		Name.text = Entry.Name;
-		Position.text = (Utils.AddOrdinalSuffice(Entry.Position + 1));
+		Position.text = (Utils.AddOrdinalSuffix(Entry.Position + 1));
 		Score.text = Utils.NumberToString(Utils.DecompressScore(Entry.Score), false);
 
 		var fb = Archon.Instance.FacebookManager;

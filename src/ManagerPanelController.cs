@@ -60,7 +60,7 @@ public class ManagerPanelController : DlgController {
         var count = FacebookManager.Leaderboard.Count;
         for (var jj = 0; jj < count; jj++)
         {
-            if(FacebookManager.Leaderboard[jj].ID == fmanager.GetUseriD())
+            if(FacebookManager.Leaderboard[jj].ID == fmanager.GetUserID())
             {
                 count -= 1;
                 break;
@@ -98,7 +98,7 @@ public class ManagerPanelController : DlgController {
 
         var j = 0;
         for (int ii = 0; ii < count; ii++) {
-            if (FacebookManager.Leaderboard[ii].ID != fmanager.GetUseriD())
+            if (FacebookManager.Leaderboard[ii].ID != fmanager.GetUserID())
             {
                 var item = Items[j++];
                 item.Set(FacebookManager.Leaderboard[ii]);

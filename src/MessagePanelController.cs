@@ -65,10 +65,10 @@ public class MessagePanelController : DlgController {
         }
 
         // Add new:
-        float width = 120f;
+        float height = 120f;
         int count = Messages.Count;
-        Content.sizeDelta += new Vector2(0, count * width - Content.rect.height);
-        float pos = -width / 2;
+        Content.sizeDelta += new Vector2(0, count * height - Content.rect.height);
+        float pos = -height / 2;
         foreach (Message message in Messages) {
             Transform button = Instantiate(MessagePrefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0)) as Transform;
             button.transform.SetParent(Content);
@@ -76,7 +76,7 @@ public class MessagePanelController : DlgController {
             button.transform.localPosition = new Vector3(240, pos, 0);
             MessageController messageController = button.GetComponent<MessageController>();
             messageController.Set(message.Title, message.Text);
-            pos -= width;
+            pos -= height;
         }
     }
 }

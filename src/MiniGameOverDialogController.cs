@@ -77,7 +77,7 @@ public class MiniGameOverDialogController : MonoBehaviour {
 
     public void SetRewards(eMinigame minigame, float score)
     {
-        GameData level = Archon.Instance.GameData;
+        GameData gameData = Archon.Instance.GameData;
 
         Retry = false;
 
@@ -85,7 +85,7 @@ public class MiniGameOverDialogController : MonoBehaviour {
         {
             if(Archon.Instance.CurrentMinigame != eMinigame.Invalid)
             {
-                if (level.Coins >= 1)
+                if (gameData.Coins >= 1)
                 {
                     Rewards.text = "Try again for 1 diamond?";
                     Retry = true;
@@ -131,13 +131,13 @@ public class MiniGameOverDialogController : MonoBehaviour {
 
 	public void RestartPressed()
 	{
-        GameData level = Archon.Instance.GameData;
+        GameData gameData = Archon.Instance.GameData;
         AudioManager.Instance.PlaySound(AudioManager.SFX_BUTTON_TAP, -1, 0, false);
 		if (RestartCallback != null) 
 		{
             if(Archon.Instance.CurrentMinigame != eMinigame.Invalid)
             {
-                level.Coins -= 1;
+                gameData.Coins -= 1;
                 Archon.Instance.SaveGame();
             }
 			RestartCallback ();

@@ -141,11 +141,11 @@ public class PlayerController : MonoBehaviour
 			return;
 		}
 		
-		GameObject gameObject = collider.gameObject;
-		if (gameObject.name == "Log(Clone)")
+		GameObject other = collider.gameObject;
+		if (other.name == "Log(Clone)")
 		{
 			_CrossyController.PlaySound(CrossyController.SFX_SPLASH);
-			AttachedTo = gameObject;
+			AttachedTo = other;
 		}
 		else
 		{

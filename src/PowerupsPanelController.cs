@@ -26,10 +26,10 @@ public class PowerupsPanelController : DlgController {
         GameData gameData = Archon.Instance.GameData;
 
         // Create rows of boost buttons based on num of boosts
-        float width = 120f;
+        float height = 120f;
         int count = PowerupsManager.GetMaxPowerups();
-        PowerupsContent.sizeDelta += new Vector2(0, count * width - PowerupsContent.rect.height);
-        float pos = -width / 2;
+        PowerupsContent.sizeDelta += new Vector2(0, count * height - PowerupsContent.rect.height);
+        float pos = -height / 2;
         for (int i = 0; i < count; i++) {
             Transform button = Instantiate(PowerupPrefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0)) as Transform;
             button.transform.SetParent(PowerupsContent);
@@ -38,7 +38,7 @@ public class PowerupsPanelController : DlgController {
             PowerupController powerupController = button.GetComponent<PowerupController>();
             Powerups.Add(powerupController);
             powerupController.Set(i);
-            pos -= width;
+            pos -= height;
         }
     }
 

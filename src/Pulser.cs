@@ -9,7 +9,7 @@ public class Pulser : MonoBehaviour
     private Vector3 OriginalScale;
     public float Amplitude = 2;
     public float Speed = 1;
-    private Color OrignalColour;
+    private Color OriginalColour;
     private float Angle;
     private Image Image;
 
@@ -19,7 +19,7 @@ public class Pulser : MonoBehaviour
         if (Alpha)
         {
             Image = GetComponent<Image>();
-            OrignalColour = Image.color;
+            OriginalColour = Image.color;
         }
     }
 
@@ -34,7 +34,7 @@ public class Pulser : MonoBehaviour
 
         if (Alpha)
         {
-            Image.color = new Color(OrignalColour.r, OrignalColour.g, OrignalColour.b, scale);
+            Image.color = new Color(OriginalColour.r, OriginalColour.g, OriginalColour.b, scale);
         }
         else transform.localScale = OriginalScale + new Vector3(scale, scale, scale);
         Angle += 10*Time.fixedDeltaTime;

@@ -186,10 +186,10 @@ public class Purchasing : IStoreListener
         int index = 0;
         foreach(ProductInfo product in Products)
         {
-            var productt = controller.products.WithID(product.ProductID);
-            if (productt != null)
+            var storeProduct = controller.products.WithID(product.ProductID);
+            if (storeProduct != null)
             {
-                ProductPrices[index] = productt.metadata.localizedPriceString;
+                ProductPrices[index] = storeProduct.metadata.localizedPriceString;
             }
             Debug.Log(">>>> Product " + product.ProductID + " costs " + ProductPrices[index]);
             ++index;

@@ -92,9 +92,9 @@ public class ReelsGameController : DlgController
                     Second = Random.Range(0, NumPicItems);
                 }
 
-                int Prize = Prizes[NumPicItems * i + First];
+                int Swap = Prizes[NumPicItems * i + First];
                 Prizes[NumPicItems * i + First] = Prizes[NumPicItems * i + Second];
-                Prizes[NumPicItems * i + Second] = Prize;
+                Prizes[NumPicItems * i + Second] = Swap;
             }
         }
 
@@ -220,7 +220,7 @@ public class ReelsGameController : DlgController
             }
         }
 
-        AudioSource Stop = AudioManager.Instance.PlaySound(AudioManager.SFX_REEL_STOP);
+        AudioManager.Instance.PlaySound(AudioManager.SFX_REEL_STOP);
     }
 
     public void SetReels(int[] indices)

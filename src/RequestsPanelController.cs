@@ -40,14 +40,14 @@ public class RequestsPanelController : DlgController
         GameData data = Archon.Instance.GameData;
         int lastGift = data.LastGift;
 
-        TimeSpan baseTime = System.DateTime.Now - new System.DateTime(2017, 1, 1, 0, 0, 0, 0);
-        int result = 0;
+        TimeSpan timeSince2017 = System.DateTime.Now - new System.DateTime(2017, 1, 1, 0, 0, 0, 0);
+        int hoursSinceGift = 0;
         if (lastGift == 0) {
-            result = 4;
+            hoursSinceGift = 4;
         } else {
-            result = (int)baseTime.TotalHours - lastGift;
+            hoursSinceGift = (int)timeSince2017.TotalHours - lastGift;
         }
-        if (result >= 4) {
+        if (hoursSinceGift >= 4) {
             GiftButton.interactable = true;
             GiftButtonText.text = "Send Boost";
         } else {
@@ -58,7 +58,6 @@ public class RequestsPanelController : DlgController
 
     public void Load(Action<bool> done_callback) {
         FacebookManager fbManager = Archon.Instance.FacebookManager;
-        GameData data = Archon.Instance.GameData;
         fbManager.GetAppRequests((success) => {
             if (success) {
                 GameController.UpdateGiftsAvailable();
@@ -72,9 +71,9 @@ public class RequestsPanelController : DlgController
         FacebookManager fbManager = Archon.Instance.FacebookManager;
         this.Items = new List<RequestItemController>();
         int count = fbManager.AppRequests.Count;
-        float width = 120;
-        float pos = -width / 2;
-        Content.sizeDelta += new Vector2(0, count * width - Content.rect.height);
+        float height = 120;
+        float pos = -height / 2;
+        Content.sizeDelta += new Vector2(0, count * height - Content.rect.height);
         for (int i = 0; i < count; i++)
         {
             Transform button = Instantiate(Prefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0)) as Transform;
@@ -83,7 +82,7 @@ public class RequestsPanelController : DlgController
             button.transform.localPosition = new Vector3(183, pos, 0);
             RequestItemController itemController = button.GetComponent<RequestItemController>();
             Items.Add(itemController);
-            pos -= width;
+            pos -= height;
         }
         this.RefreshValues();
     }
@@ -119,7 +118,7 @@ public class RequestsPanelController : DlgController
     public void SendBoostPressed () {
         AudioManager.Instance.PlaySound(AudioManager.SFX_BUTTON_TAP);
         FacebookManager fbManager = Archon.Instance.FacebookManager;
-        fbManager.SendAppRequest2(null, "Free Game!", "Free Game! Play now and win big!", "freegame1", (success) => {
+        fbManager.SendAppRequest(null, "Free Game!", "Free Game! Play now and win big!", "freegame1", (success) => {
             if (success) {
                 GiftButton.interactable = false;
                 GiftButtonText.text = "Send Soon";

@@ -21,7 +21,7 @@ public class Shaker
         Positions.Add(target.transform.position);
     }
 
-    public void Shake(float lemgth)
+    public void Shake(float length)
     {
         if (Length != 0) return;
         int index = 0;
@@ -30,7 +30,7 @@ public class Shaker
             Positions[index++] = target.transform.position;
         }
         CurrentTime = 0f;
-        Length = lemgth;
+        Length = length;
     }
 
     public void Update()

@@ -161,17 +161,17 @@ public class ShootyController : MonoBehaviour
 			{
 				var t = Instantiate(ObjectPrefabs[type], new Vector3(x, y, 1), Quaternion.Euler(0, 0, 0));
 
-				RectTransform transform = t as RectTransform;
+				RectTransform alienRect = t as RectTransform;
 
-				transform.transform.SetParent(MainPanel.transform);
-				transform.transform.localPosition = new Vector3(x, y, 1);
+				alienRect.transform.SetParent(MainPanel.transform);
+				alienRect.transform.localPosition = new Vector3(x, y, 1);
 				
 				x = x + XSpace;
 
 				Aliens[i, j] = new Alien();
 				Aliens[i, j].Type = type;
-				Aliens[i, j].Image = transform.GetComponent<Image>();
-				Aliens[i, j].AlienController = transform.GetComponent<AlienController>();
+				Aliens[i, j].Image = alienRect.GetComponent<Image>();
+				Aliens[i, j].AlienController = alienRect.GetComponent<AlienController>();
 				Aliens[i, j].AlienController.Init(i, j, type, this);
 			}
 
@@ -438,19 +438,19 @@ public class ShootyController : MonoBehaviour
 
 	public void UpdateBackgroundColour()
 	{
-		float TargetAngle = Mathf.Sin(_ShadeAngle) * 100;
+		float ShadeOffset = Mathf.Sin(_ShadeAngle) * 100;
 
-		Camera.main.backgroundColor = new Color((80 + TargetAngle / 2) / 255, (125 + TargetAngle) / 255, (155 + TargetAngle) / 255);
+		Camera.main.backgroundColor = new Color((80 + ShadeOffset / 2) / 255, (125 + ShadeOffset) / 255, (155 + ShadeOffset) / 255);
 
-		float _ColourSpeed = _CurrentLevel / 10.0f;
+		float ColourSpeed = _CurrentLevel / 10.0f;
 		
-		if (_ColourSpeed < 0.1f)
-			_ColourSpeed = 0.1f;
+		if (ColourSpeed < 0.1f)
+			ColourSpeed = 0.1f;
 		
-		if (_ColourSpeed > 2)
-			_ColourSpeed = 2;
+		if (ColourSpeed > 2)
+			ColourSpeed = 2;
 		
-		_ShadeAngle += _ColourSpeed * Time.fixedDeltaTime;
+		_ShadeAngle += ColourSpeed * Time.fixedDeltaTime;
 		if (_ShadeAngle >= 360)
 			_ShadeAngle -= 360;
 	}

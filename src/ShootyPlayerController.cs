@@ -92,11 +92,11 @@ public class ShootyPlayerController : MonoBehaviour
 		if (_Dead)
 			return;
 		
-		float _MoveSpeed = 200.0f;
+		float moveSpeed = 200.0f;
 
 			if (_TouchPos.x != 0)
 			{
-				float change = _MoveSpeed * Time.fixedDeltaTime;
+				float change = moveSpeed * Time.fixedDeltaTime;
 				
 				if (_TouchPos.x < 0)
 					change = -change;

@@ -32,11 +32,11 @@ public class ShopPanelController : DlgController {
 
         BalanceText.text = gameData.Coins.ToString();
 
-        float width = 120;
+        float height = 120;
         int count = ShopManager.GetMaxShopItems();
         count++;    // Extra button for facebook
-        Content.sizeDelta += new Vector2(0, count * width - Content.rect.height);
-        float pos = -width / 2;
+        Content.sizeDelta += new Vector2(0, count * height - Content.rect.height);
+        float pos = -height / 2;
         for (int i = -1; i < count - 1; i++) {
             Transform button = Instantiate(ShopItemPrefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0)) as Transform;
             button.transform.SetParent(Content);
@@ -45,7 +45,7 @@ public class ShopPanelController : DlgController {
             ShopItemController buttonController = button.GetComponent<ShopItemController>();
             ShopItems.Add(buttonController);
             buttonController.Set(i, this);
-            pos -= width;
+            pos -= height;
         }
     }
 

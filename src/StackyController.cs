@@ -194,13 +194,13 @@ public float Speed
 		
 		var t = Instantiate(DropperPrefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
         
-		RectTransform transform = t as RectTransform;
+		RectTransform dropper = t as RectTransform;
 
-		_LastDropperController = transform.GetComponent<DropperController>();
+		_LastDropperController = dropper.GetComponent<DropperController>();
 		_LastDropperController.Init(this);
 		_LastDropperController.Type = _Colours[_StackCount - 1];
 
-		transform.transform.SetParent(MainPanel.transform);
+		dropper.transform.SetParent(MainPanel.transform);
 	}
 
 	public void Drop()
@@ -223,19 +223,19 @@ public float Speed
 
 	public void UpdateBackgroundColour()
 	{
-		float TargetAngle = Mathf.Sin(_ShadeAngle) * 100;
+		float ShadeOffset = Mathf.Sin(_ShadeAngle) * 100;
 
-		Camera.main.backgroundColor = new Color((125 + TargetAngle / 2) / 255, (80 + TargetAngle) / 255, (155 + TargetAngle) / 255);
+		Camera.main.backgroundColor = new Color((125 + ShadeOffset / 2) / 255, (80 + ShadeOffset) / 255, (155 + ShadeOffset) / 255);
 
-		float _ColourSpeed = _CurrentLevel / 10.0f;
+		float ColourSpeed = _CurrentLevel / 10.0f;
 		
-		if (_ColourSpeed < 0.1f)
-			_ColourSpeed = 0.1f;
+		if (ColourSpeed < 0.1f)
+			ColourSpeed = 0.1f;
 		
-		if (_ColourSpeed > 2)
-			_ColourSpeed = 2;
+		if (ColourSpeed > 2)
+			ColourSpeed = 2;
 		
-		_ShadeAngle += _ColourSpeed * Time.fixedDeltaTime;
+		_ShadeAngle += ColourSpeed * Time.fixedDeltaTime;
 		if (_ShadeAngle >= 360)
 			_ShadeAngle -= 360;
 	}

@@ -382,7 +382,7 @@ public static class Utils
         return FormatNumber(number, round, "#,#.#");
     }
 
-    public static string AddOrdinalSuffice(int number)
+    public static string AddOrdinalSuffix(int number)
     {
         string num_string = number.ToString();
         int modded = number % 100;
@@ -416,18 +416,16 @@ public static class Utils
         string s = string.Format("{0:E}", num);
         string firstPart = s.Substring(0, s.Length - 5).Remove(1, 1);
         string lastPart = s.Substring(s.Length - 4, 4);
-        int val = int.Parse(firstPart) >> 2;
-        int val2 = int.Parse(lastPart) << 22;
-        int val3 = val | val2;
-        return val3;
+        int mantissa = int.Parse(firstPart) >> 2;
+        int exponent = int.Parse(lastPart) << 22;
+        return mantissa | exponent;
     }
 
     public static double DecompressScore(int num)
     {
         double firstPart = (double)((num & 4194303) << 2) / 1000000;
         int lastPart = num >> 22;
-        double val = double.Parse(firstPart + "e" + lastPart);
-        return val;
+        return double.Parse(firstPart + "e" + lastPart);
     }
 
     public static void SetLayerRecurse(GameObject obj, int layer)

@@ -34,7 +34,7 @@ public class VaultRaidController : DlgController
     private void OnEnable()
     {
         float UpgradeSpeed = CityManager.GetUnlockedCityCount() * 15;
-        UpgradeSpeed = (float)15;
+        UpgradeSpeed = 15.0f;
         Speed = 150.0f + UpgradeSpeed + UnityEngine.Random.Range(0, 100.0f);
         BackButton.interactable = false;
     }
@@ -44,7 +44,7 @@ public class VaultRaidController : DlgController
         DailiesManager.MarkDailyAsPlayed(eDaily.VaultRaid);
 
         ShowerCount = 0;
-        float XStart = 100.0f;
+        float XOffset = 100.0f;
         float YStart = 1000.0f;
         float YOffset = 1000.0f / 7.0f;
         int CoinsChance = 10;
@@ -76,7 +76,7 @@ public class VaultRaidController : DlgController
                 Reward.GetComponent<VaultRaidItemController>().Init(this);
                 RectTransform RewardTransform = Reward.GetComponent<RectTransform>();
                 RewardTransform.anchoredPosition = new Vector3(X + UnityEngine.Random.Range(-40, 40), YStart + UnityEngine.Random.Range(-40, 40), 0);
-                X += XStart;
+                X += XOffset;
                 ShowerCount++;
             }
 
