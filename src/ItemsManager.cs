@@ -50,9 +50,8 @@ public class ItemsManager
 		double cps_mult = 6;
 		double cost = 0;
 		double last_cost = 50;
-		string str = string.Empty;
 
-		for ( int i = 0; i < 20; i++ )
+		for ( int i = 0; i < ItemsManager.Items.Length; i++ )
 		{
 			if ( i ==  1 )
 			{
@@ -75,8 +74,6 @@ public class ItemsManager
 
 			if ( i > 2 )
 				last_cost *= 2.1;
-
-			str += i + " - " + last_cost + "\r\n";
 		}
 	}
 
@@ -208,9 +205,7 @@ public class ItemsManager
 	public static double GetItemCPS( int id, int city_id )
 	{
 		var city = Archon.Instance.GameData.CityData[city_id];
-		double cps = GetItemBaseCPS( id, city_id ) * city.ItemCounts[id];
-
-		return cps;
+		return GetItemBaseCPS( id, city_id ) * city.ItemCounts[id];
 	}
 
 	public static double GetItemBaseCPS( int id, int city_id )
@@ -218,9 +213,7 @@ public class ItemsManager
 		var gameData = Archon.Instance.GameData;
 		var city = gameData.CityData[city_id];
 		double bossMult = BossManager.GetBossCashBonus( city_id );
-		double cps = UpgradesManager.ApplyUpgrade( (eItem)id, Items[id].CPS, city_id ) * gameData.GlobalCashMultiplier * city.BCM * bossMult * CityManager.GetCity( city_id ).CPSMultiplier;
-
-		return cps;
+		return UpgradesManager.ApplyUpgrade( (eItem)id, Items[id].CPS, city_id ) * gameData.GlobalCashMultiplier * city.BCM * bossMult * CityManager.GetCity( city_id ).CPSMultiplier;
 	}
 
 	public static double CalculateCPS( int city_id )

@@ -48,7 +48,7 @@ public class LeaderboardItemController : MonoBehaviour
 
 		fb.DownloadFriendProfilePic( Entry.ID, Entry.Url, (sprite) => 
 		{
-			Icon.sprite = (Sprite)sprite;
+			Icon.sprite = sprite;
 		} );
 	}
 }

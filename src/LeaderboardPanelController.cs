@@ -41,7 +41,6 @@ public class LeaderboardPanelController : DlgController {
 
     public void Refresh() {
         RemoveOldItems();
-        var fmanager = Archon.Instance.FacebookManager;
 
         Items = new List<LeaderboardItemController>();
         var count = FacebookManager.Leaderboard.Count;
@@ -70,8 +69,6 @@ public class LeaderboardPanelController : DlgController {
         if (!gameObject.activeSelf || Items == null) {
             return;
         }
-
-        var fmanager = Archon.Instance.FacebookManager;
 
         var count = FacebookManager.Leaderboard.Count;
         for (int ii = 0; ii < count; ii++) {

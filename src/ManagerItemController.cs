@@ -36,7 +36,7 @@ public class ManagerItemController : MonoBehaviour
 
 		fb.DownloadFriendProfilePic( Entry.ID, Entry.Url, (sprite) => 
 		{
-			Icon.sprite = (Sprite)sprite;
+			Icon.sprite = sprite;
 		} );
 	}
 

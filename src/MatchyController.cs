@@ -72,8 +72,6 @@ public class MatchyController : MonoBehaviour
 
     public void Restart()
     {
-        GameData GameData = Archon.Instance.GameData;
-
         _Matches = 0;
         _Turn = 0;
 

@@ -70,7 +70,7 @@ public class MessagePanelController : DlgController {
         Content.sizeDelta += new Vector2(0, count * height - Content.rect.height);
         float pos = -height / 2;
         foreach (Message message in Messages) {
-            Transform button = Instantiate(MessagePrefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0)) as Transform;
+            Transform button = Instantiate(MessagePrefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
             button.transform.SetParent(Content);
             button.transform.localScale = new Vector3(1, 1, 1);
             button.transform.localPosition = new Vector3(240, pos, 0);

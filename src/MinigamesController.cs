@@ -35,7 +35,6 @@ public class MinigamesController : DlgController
 
 	private void PopulateContent()
 	{
-        GameData level = Archon.Instance.GameData;
 		float ItemSize = 120f;
         int minigames_count = MinigamesManager.GetMinigamesCount();
         MinigamesContent.sizeDelta += new Vector2(0f, minigames_count * ItemSize - MinigamesContent.rect.height);
@@ -43,7 +42,7 @@ public class MinigamesController : DlgController
 
         for (int i = 0; i < minigames_count; i++)
         {
-			Transform new_item = Instantiate (MinigamePrefab, new Vector3 (0f, 0f, 0f),Quaternion.Euler(0f, 0f, 0f)) as Transform;
+			Transform new_item = Instantiate (MinigamePrefab, new Vector3 (0f, 0f, 0f),Quaternion.Euler(0f, 0f, 0f));
 			new_item.transform.SetParent (MinigamesContent);
             new_item.transform.localScale = new Vector3(1f, 1f, 1f);
 			new_item.transform.localPosition = new Vector3 (186f, next_y, 0f);

@@ -155,7 +155,7 @@ public class MissionsManager
         RecalculateTarget(currentMission);
         UpdateMissionText(currentMission);
 
-        city.MissionType = (byte)GetMissionType(currentMission);
+        city.MissionType = (byte)missionType;
     }
 
     static float MISSION_WAIT_DURATION = 2.0f;

@@ -64,8 +64,8 @@ public class PowerupController : MonoBehaviour
             this.ClockIcon.SetActive(true);
         }
 
-        this.Multiplier.text = "x" + (int)PowerupsManager.GetPowerup(powerup).Speed;
-        this.Arrow.Speed = 5 + (int)(PowerupsManager.GetPowerup(powerup).Speed * 2);
+        this.Multiplier.text = "x" + PowerupsManager.GetPowerup(powerup).Speed;
+        this.Arrow.Speed = 5 + PowerupsManager.GetPowerup(powerup).Speed * 2;
 
         AttachExtra();
 	}
@@ -118,9 +118,6 @@ public class PowerupController : MonoBehaviour
 	}
 	public void UpdateUI()
 	{
-		var gameData = Archon.Instance.GameData;
-
-
 		var powerup = PowerupsManager.GetPowerup( PowerupID );
 
 		Name.text = powerup.Name;

@@ -47,7 +47,6 @@ public class PowerupsManager
 
     public static float GetPowerupCost( int id )
     {
-        var gameData = Archon.Instance.GameData;
         return Powerups[id].Cost;
     }
 

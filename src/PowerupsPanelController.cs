@@ -23,15 +23,13 @@ public class PowerupsPanelController : DlgController {
     }
 
     void PopulateContent() {
-        GameData gameData = Archon.Instance.GameData;
-
         // Create rows of boost buttons based on num of boosts
         float height = 120f;
         int count = PowerupsManager.GetMaxPowerups();
         PowerupsContent.sizeDelta += new Vector2(0, count * height - PowerupsContent.rect.height);
         float pos = -height / 2;
         for (int i = 0; i < count; i++) {
-            Transform button = Instantiate(PowerupPrefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0)) as Transform;
+            Transform button = Instantiate(PowerupPrefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
             button.transform.SetParent(PowerupsContent);
             button.transform.localScale = new Vector3(1, 1, 1);
             button.transform.localPosition = new Vector3(183, pos, 0);

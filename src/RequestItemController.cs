@@ -38,7 +38,7 @@ public class RequestItemController : MonoBehaviour
 
 		fb.DownloadFriendProfilePic( Entry.ID, Entry.From.Url, (sprite) => 
 		{
-			Icon.sprite = (Sprite)sprite;
+			Icon.sprite = sprite;
 		} );
 	}
 

@@ -76,7 +76,7 @@ public class RequestsPanelController : DlgController
         Content.sizeDelta += new Vector2(0, count * height - Content.rect.height);
         for (int i = 0; i < count; i++)
         {
-            Transform button = Instantiate(Prefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0)) as Transform;
+            Transform button = Instantiate(Prefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
             button.transform.SetParent(Content);
             button.transform.localScale = new Vector3(1, 1, 1);
             button.transform.localPosition = new Vector3(183, pos, 0);

@@ -247,8 +247,6 @@ public class ShootyController : MonoBehaviour
 	
 	private void UpdateAliens()
 	{
-		int childCount = MainPanel.transform.childCount;
-		List<Transform> childrenToUpdate = new List<Transform>();
 		bool bounce = false;
 
 		int countX = CountX;
@@ -371,10 +369,8 @@ public class ShootyController : MonoBehaviour
 		var s = _SmokePool.GetNextFree(new Vector3(0, 0, 0), SmokePrefab);
 		s.GetComponent<SmokeController>().Type = 1;
 
-		RectTransform t = s as RectTransform;
-
-		t.transform.SetParent(MainPanel.transform);
-		t.transform.localPosition = pos;
+		s.transform.SetParent(MainPanel.transform);
+		s.transform.localPosition = pos;
 	}
 	
 	private void Shoot()

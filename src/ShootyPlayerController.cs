@@ -138,8 +138,6 @@ public class ShootyPlayerController : MonoBehaviour
 			
 			Vector3 mousePos = GetMousePosInWorld(transform.position);
 			
-			Vector3 offset = mousePos - _TouchPos;
-			
 			_PreviousPos = transform.position;
 
 			_LeftDown = false;

@@ -38,7 +38,7 @@ public class ShopPanelController : DlgController {
         Content.sizeDelta += new Vector2(0, count * height - Content.rect.height);
         float pos = -height / 2;
         for (int i = -1; i < count - 1; i++) {
-            Transform button = Instantiate(ShopItemPrefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0)) as Transform;
+            Transform button = Instantiate(ShopItemPrefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
             button.transform.SetParent(Content);
             button.transform.localScale = new Vector3(1, 1, 1);
             button.transform.localPosition = new Vector3(183, pos, 0);

@@ -85,8 +85,6 @@ public float Speed
 
 	void Restart()
 	{
-		GameData gameData = Archon.Instance.GameData;
-		
 		_CurrentLevel = CurrentPlace[Minigame] + 1;
 
 		_GameOver = false;
@@ -131,7 +129,6 @@ public float Speed
 		}
 
 		int childCount = MainPanel.transform.childCount;
-		List<Transform> childrenToUpdate = new List<Transform>();
 		
 		for (int i = 0; i < childCount; ++i)
 		{

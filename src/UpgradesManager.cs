@@ -48,7 +48,7 @@ public class UpgradesManager
 	public static double ApplyUpgrade(eItem item, double cps, int city_id)
 	{
 		CityData data = Archon.Instance.GameData.CityData[city_id];
-		int upgrade_level = (int)data.Upgrades[(int)item];
+		int upgrade_level = data.Upgrades[(int)item];
 		cps = BossManager.ApplyBossPerks(item, cps, city_id);
 		cps *= System.Math.Pow(Upgrades[(int)item].Multiplier, upgrade_level);
 		return cps;
@@ -62,7 +62,7 @@ public class UpgradesManager
 		{
 			for(int i = 0; i < (int)eItem.Max; ++i)
 			{
-				value += (int)data.CityData[a].Upgrades[i];
+				value += data.CityData[a].Upgrades[i];
 			}
 		}
 		return value;
@@ -71,6 +71,6 @@ public class UpgradesManager
 	public static int GetUpgradeLevel(int id, int city_id)
 	{
 		CityData data = Archon.Instance.GameData.CityData[city_id];
-		return (int)data.Upgrades[id];
+		return data.Upgrades[id];
 	}
 }
