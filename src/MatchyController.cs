@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public class MatchyController : MonoBehaviour
 {
-	static int Minigame = 1;
+	static int Minigame = (int)eMinigame.Matchy;
 
     public Transform CardPrefab;
     public RectTransform GamePanel;

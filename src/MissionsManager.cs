@@ -12,13 +12,13 @@ public class MissionsManager
 
     public static eMissionType GetMissionType(int mission)
     {
-        return (eMissionType)(mission % 8);
+        return (eMissionType)(mission % (int)eMissionType.Max);
     }
 
     private static void RecalculateTarget(int mission)
     {
         GameData data = Archon.Instance.GameData;
-        int level = mission / 8;
+        int level = mission / (int)eMissionType.Max;
         double cps = ItemsManager.CalculateCPS(data.CurrentCity);
 
         CityData city = data.CityData[data.CurrentCity];
@@ -138,7 +138,7 @@ public class MissionsManager
     {
         GameData data = Archon.Instance.GameData;
         double cps = ItemsManager.CalculateCPS(data.CurrentCity);
-        double reward = 60 + ((mission / 8) * 2);
+        double reward = 60 + ((mission / (int)eMissionType.Max) * 2);
         if (reward > 600) { reward = 600; }
         reward *= cps;
         if (reward < 10) { reward = 10; }

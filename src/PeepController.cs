@@ -21,7 +21,7 @@ public class PeepController : MonoBehaviour
         }
         if (Timer < 1)
         {
-            float a = Timer * 3.1415927f;
+            float a = Timer * Mathf.PI;
             transform.localPosition = Position - new Vector3(0, (Mathf.Sin(a) * Distance), 0);
         }
     }

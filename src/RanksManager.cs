@@ -173,7 +173,7 @@ public class RanksManager
 
 		GameController.RefreshRespectUI();
 
-		if ( gameData.Rank < 9 ) 
+		if ( gameData.Rank < (int)eRankType.Godfather ) 
 		{
 			float cost = Ranks[gameData.Rank+1].Cost;
 

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public class ShootyController : MonoBehaviour
 {
-	private static int Minigame = 6;
+	private static int Minigame = (int)eMinigame.Shooty;
 	
 	public static int SFX_SHOOT;
 	public static int SFX_EXPLOSION = 1;

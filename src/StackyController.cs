@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 public class StackyController : MonoBehaviour
 {
-	private static int Minigame = 9;
+	private static int Minigame = (int)eMinigame.Stacky;
 	
 	public static int SFX_LANDED;
 	public static int SFX_DROP = 1;
