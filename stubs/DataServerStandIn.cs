@@ -52,9 +52,9 @@ public static class DataServerStandIn
                 byte[] bytes = Convert.FromBase64String(base64);
                 for (int i = 0; i < bytes.Length; i++)
                     bytes[i] ^= (byte)Shuffles[i % Shuffles.Length];
-                int hash = Array.IndexOf(bytes, (byte)'#');
+                int separator = Array.IndexOf(bytes, (byte)'#');
                 string command = Encoding.UTF8.GetString(bytes, 0, 3);
-                string user = Encoding.UTF8.GetString(bytes, 3, hash - 3);
+                string user = Encoding.UTF8.GetString(bytes, 3, separator - 3);
                 if (command == "sig")
                 {
                     saves[user] = base64;

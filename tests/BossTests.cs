@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 6: the boss panel, managers and boss perks.
+// The boss panel, managers and boss perks.
 public class BossTests : GameTest
 {
 	static BossPanelController BossPanel { get { return Find<BossPanelController>("Canvas/BossPanel"); } }
@@ -78,7 +78,7 @@ public class BossTests : GameTest
 		Assert.False(Program.Find("Canvas/PerkBossPanel/BuyButton").activeSelf);
 
 		BossManager.OwnPerk(eBossPerk.MollEffect, 0);
-		Data.Rank = 1;
+		Data.Rank = (int)eRankType.Grunt;
 		BossPanel.PerkPressed((int)eBossPerk.GoodSuit);
 		Assert.Equal("Not Owned", Text("Canvas/PerkBossPanel/Status"));
 	}

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 4: starting and saving the game, the settings panel, panels sliding in and out.
+// Starting and saving the game, the settings panel, panels sliding in and out.
 public class GameStateTests : GameTest
 {
 	[Fact]
@@ -16,7 +16,7 @@ public class GameStateTests : GameTest
 		Host.Run(6);
 		Find<ItemController>("Canvas/Rackets/Content/Item(Clone)#1").BuyPressed();
 		Data.Coins = 7;
-		Data.Rank = 2;
+		Data.Rank = (int)eRankType.Soldier;
 		Find<MenuPanelController>("Canvas/MenuPanel").SettingsButtonPressed();
 		Find<SettingsPanelController>("Canvas/SettingsPanel").SoundButtonPressed();
 		Find<SettingsPanelController>("Canvas/SettingsPanel").BackButtonPressed();
@@ -87,15 +87,15 @@ public class GameStateTests : GameTest
 		AudioSource[] sounds = AudioManager.Instance.GetComponents<AudioSource>();
 
 		Assert.True(help.gameObject.activeSelf);
-		Assert.True(sounds[AudioManager.SFX_DLG_SHOW].Playing);
+		Assert.True(sounds[AudioManager.SFX_DLG_SHOW].isPlaying);
 
 		help.BackPressed();
 		Assert.False(help.gameObject.activeSelf);
-		Assert.True(sounds[AudioManager.SFX_DLG_HIDE].Playing);
+		Assert.True(sounds[AudioManager.SFX_DLG_HIDE].isPlaying);
 
 		sounds[AudioManager.SFX_DLG_SHOW].Stop();
 		Archon.Instance.SetAudio(false);
 		help.SlideIn();
-		Assert.False(sounds[AudioManager.SFX_DLG_SHOW].Playing);
+		Assert.False(sounds[AudioManager.SFX_DLG_SHOW].isPlaying);
 	}
 }

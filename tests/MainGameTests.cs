@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 5: the main game joined up by GameController, GameUI, GameResources and GameGrid.
+// The main game joined up by GameController, GameUI, GameResources and GameGrid.
 public class MainGameTests : GameTest
 {
 	static ItemController Racket(eItem item)
@@ -121,7 +121,7 @@ public class MainGameTests : GameTest
 		City.TotalCash = ItemsManager.GetItem((int)eItem.Cleaner).BaseCost;
 		Host.Run(1);
 
-		Assert.Equal(1, Data.Rank);
+		Assert.Equal((int)eRankType.Grunt, Data.Rank);
 		Assert.Equal(5, Data.Coins);
 		Assert.Equal("Grunt", Text("Canvas/HUD/Rank"));
 		Assert.True(Program.Find("Canvas/RankedUpDialog").activeSelf);
@@ -148,13 +148,13 @@ public class MainGameTests : GameTest
 		panel.Powerups[0].UsePressed();
 		Assert.Equal("Not enough diamonds", Text("Canvas/Notification/Title"));
 		Assert.True(Program.Find("Canvas/ShopPanel").activeSelf);
-		Assert.Equal(0, Data.PowerupTimers[0]);
+		Assert.Equal(0, Data.PowerupTimers[(int)ePowerupID.DameTime]);
 
 		Data.Coins = 60;
 		panel.Powerups[0].UsePressed();
 		Host.Frame();
 		Assert.Equal(10, Data.Coins);
-		Assert.Equal(3600, Data.PowerupTimers[0], 0);
+		Assert.Equal(3600, Data.PowerupTimers[(int)ePowerupID.DameTime], 0);
 		Assert.True(panel.Powerups[0].Timer.gameObject.activeSelf);
 	}
 }

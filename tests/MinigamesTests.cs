@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 8: the minigames scene, the minigame dialogs, the five minigames and the achievements count.
+// The minigames scene, the minigame dialogs, the five minigames and the achievements count.
 public class MinigamesTests : GameTest
 {
 	static string Row(eMinigame minigame) { return "Canvas/MinigamesPanel/Content/Minigame(Clone)#" + ((int)minigame + 1); }
@@ -295,7 +295,7 @@ public class MinigamesTests : GameTest
 		Transform alien = aliens.First(a => a.gameObject.activeSelf);
 		float x = alien.localPosition.x;
 		Host.Frame();
-		Assert.Equal((50 + 5 * killed) * 0.02f, Mathf.Abs(alien.localPosition.x - x), 3);
+		Assert.Equal((50 + 5 * killed) * Time.fixedDeltaTime, Mathf.Abs(alien.localPosition.x - x), 3);
 
 		ShootyController shooty = Find<ShootyController>("Canvas/Shooty");
 		foreach (Transform other in aliens.Where(a => a.gameObject.activeSelf && a != alien))

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 5: notifications, the menu and its panels, the tutorial, and the daily games.
+// Notifications, the menu and its panels, the tutorial, and the daily games.
 public class PanelsTests : GameTest
 {
 	static MenuPanelController Menu { get { return Find<MenuPanelController>("Canvas/MenuPanel"); } }

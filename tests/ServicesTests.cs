@@ -8,7 +8,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 7: leaderboards, gifts, invites, the stats share, the shop, backup and restore.
+// Leaderboards, gifts, invites, the stats share, the shop, backup and restore.
 public class ServicesTests : GameTest
 {
 	static MenuPanelController Menu { get { return Find<MenuPanelController>("Canvas/MenuPanel"); } }

@@ -68,9 +68,9 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float pitch = 1;
-        public bool Playing { get; private set; }
-        public void Play() { Playing = true; }
-        public void Stop() { Playing = false; }
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
     }
 
     public class Sprite : Object { }
